@@ -57,14 +57,22 @@ public class play {
 		run("click " + at("label \"" + name + "\"", 40, 20));
 	}
 
-	// Every stage gets this map, through the fields that the start fills.
+	// Every stage gets this map, through the fields that the start fills: the floors given from
+	// the top, then empty ones. Its fourth line, which nothing reads, is full of fires.
 	public void map (int pigs, int needed, int seconds, params string[] floors) {
-		var text = pigs + "\n" + needed + "\n" + seconds + "\n0\n" + string.Join("\n", floors.Concat(Enumerable.Repeat("0,0,0,0,0,0,0", 9 - floors.Length))) + "\n";
+		var text = pigs + "\n" + needed + "\n" + seconds + "\n3,3,3,3,3,3,3\n" + string.Join("\n", floors.Concat(Enumerable.Repeat("0,0,0,0,0,0,0", 9 - floors.Length))) + "\n";
 		var build = Engine.scenes["Stage"];
 		Engine.scenes["Stage"] = () => {
 			build();
 			for (int n = 1; n <= 32; n++) typeof(stageControl).GetField("mapCSV" + n.ToString("00")).SetValue(control, new TextAsset(text));
 		};
+	}
+
+	// What a look shows each frame for the seconds given, each change once.
+	public List<string> looks (Func<Texture> look, float seconds) {
+		var seen = new List<string>();
+		for (int i = 0; i < seconds * 30; i++, run("wait 0.03")) if (seen.LastOrDefault() != look().name) seen.Add(look().name);
+		return seen;
 	}
 
 	public static stageControl control { get { return GameObject.Find("Control").GetComponent<stageControl>(); } }
