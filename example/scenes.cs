@@ -53,13 +53,13 @@ public class scenes {
 		control.item1Prefab = item("item1", "Item1");
 		control.item2Prefab = item("item2", "Item2");
 		control.item3Prefab = item("item3", "Item3");
-		// The water flies at 100 units a second: a fire in under a second, never through its box
-		// between two frames.
+		// The water flies at 120 units a second: the farthest fire in under a second, and never
+		// through a fire's box between two frames.
 		control.waterParticle = particle("waterParticle");
 		control.waterParticle.tag = "Water";
 		control.waterParticle.AddComponent<Rigidbody>().useGravity = false;
-		control.waterParticle.rigidbody.mass = 0.02f;
-		control.waterParticle.AddComponent<BoxCollider>();
+		control.waterParticle.rigidbody.mass = 1 / 60.0f;
+		control.waterParticle.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
 		control.messagePrefab = Engine.Prefab("message");
 		control.messagePrefab.AddComponent<GUIText>();
 		control.messagePrefab.AddComponent<stageMessage>();

@@ -18,7 +18,6 @@ namespace UnityEngine {
 	public struct Quaternion {
 		public Vector3 eulerAngles;
 		public static Quaternion identity { get { return new Quaternion(); } }
-		public static Quaternion Euler (float x, float y, float z) { return new Quaternion { eulerAngles = new Vector3(x, y, z) }; }
 
 		public static Vector3 operator * (Quaternion q, Vector3 v) {
 			v = Turn(v, 0, 1, q.eulerAngles.z);
@@ -88,7 +87,7 @@ namespace UnityEngine {
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WiiPlayer, WindowsEditor, IPhonePlayer, XBOX360, PS3, Android, NaCl, FlashPlayer }
-	public enum KeyCode { None, Escape }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum KeyCode { Escape }
+	public enum TouchPhase { Began, Moved, Ended }
 	public enum ForceMode { Impulse }
 }

@@ -14,6 +14,7 @@ namespace UnityEngine {
 		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			var source = (GameObject)original;
 			var clone = new GameObject(source.name) { tag = source.tag };
+			// Its first component is its Transform, made anew.
 			foreach (var component in source.components.Skip(1)) clone.Attach(component.Copy());
 			clone.transform.localScale = source.transform.localScale;
 			clone.transform.position = position;
@@ -30,7 +31,7 @@ namespace UnityEngine {
 
 		// The object is removed at the end of the frame once that much game time has passed.
 		public static void Destroy (Object obj, float t) {
-			var go = obj as GameObject ?? ((Component)obj).gameObject;
+			var go = (GameObject)obj;
 			go.destroyAt = Math.Min(go.destroyAt, Engine.now + t);
 		}
 	}
@@ -99,7 +100,7 @@ namespace UnityEngine {
 		public Camera camera { get { return gameObject.camera; } }
 		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
 		public Component GetComponent (Type type) { return gameObject.GetComponent(type); }
-		internal virtual Component Copy () { return (Component)MemberwiseClone(); }
+		internal Component Copy () { return (Component)MemberwiseClone(); }
 	}
 
 	public class Behaviour : Component {
@@ -167,8 +168,7 @@ namespace UnityEngine {
 	}
 
 	public class Animation : Component {
-		public string playing;
-		public void CrossFade (string animation) { playing = animation; }
+		public void CrossFade (string animation) { }
 	}
 
 	public class GUIText : Component {
