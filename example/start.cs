@@ -11,7 +11,6 @@ using UnityEngine;
 /// </summary>
 public class start {
 	public static void Main () {
-		CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		PlayerPrefs.Load("PlayerPrefs.txt");
 		scenes.register();
