@@ -106,8 +106,11 @@ public class scenes {
 		return go;
 	}
 
-	public static TextAsset map (int stage) {
-		return new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "maps", "stage" + stage.ToString("00") + ".csv")));
+	// Read once, then shared like the art.
+	static TextAsset map (int stage) {
+		var name = "mapCSV" + stage.ToString("00");
+		if (!art.TryGetValue(name, out var made)) art[name] = made = new TextAsset(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "maps", "stage" + stage.ToString("00") + ".csv"))) { name = name };
+		return (TextAsset)made;
 	}
 
 	// Fills each empty art, sound and style field with a blank placeholder named after it.

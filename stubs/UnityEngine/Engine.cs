@@ -33,7 +33,7 @@ namespace UnityEngine {
 		}
 
 		public static IEnumerable<T> Live<T> () where T : Component {
-			return objects.Where(go => !go.destroyed).SelectMany(go => go.components.OfType<T>()).ToList();
+			return objects.SelectMany(go => go.components.OfType<T>()).ToList();
 		}
 
 		internal static void Awake (GameObject go) {
@@ -50,9 +50,9 @@ namespace UnityEngine {
 				behaviour.Call("Start", null);
 			}
 			Physics.Step();
-			foreach (var behaviour in Live<MonoBehaviour>().Where(b => b.started && !b.gameObject.destroyed)) behaviour.Call("Update", null);
+			foreach (var behaviour in Live<MonoBehaviour>().Where(b => b.started)) behaviour.Call("Update", null);
 			foreach (var coroutine in coroutines.ToList())
-				if (coroutines.Contains(coroutine) && !coroutine.owner.gameObject.destroyed && frame >= coroutine.resumeFrame && now >= coroutine.resumeAt - 1e-6) coroutine.Step();
+				if (coroutines.Contains(coroutine) && frame >= coroutine.resumeFrame && now >= coroutine.resumeAt - 1e-6) coroutine.Step();
 			GUI.drawn.Clear();
 			foreach (var behaviour in Live<MonoBehaviour>()) behaviour.Call("OnGUI", null);
 			foreach (var go in objects.Where(go => go.destroyAt <= now + 1e-6).ToList()) Remove(go);
@@ -63,7 +63,6 @@ namespace UnityEngine {
 
 		// OnDestroy runs and the object's coroutines stop.
 		static void Remove (GameObject go) {
-			go.destroyed = true;
 			go.SendMessage("OnDestroy", null);
 			coroutines.RemoveAll(c => c.owner.gameObject == go);
 			objects.Remove(go);

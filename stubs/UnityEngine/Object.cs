@@ -40,7 +40,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		internal List<Component> components = new List<Component>();
 		internal double destroyAt = double.MaxValue;
-		internal bool destroyed;
 
 		// A new object is in the scene, as in Unity; Engine.Prefab makes one that is not.
 		public GameObject (string name) {
@@ -84,7 +83,7 @@ namespace UnityEngine {
 
 		// Finds a live object of the scene by its name.
 		public static GameObject Find (string name) {
-			return Engine.objects.FirstOrDefault(go => !go.destroyed && go.name == name);
+			return Engine.objects.FirstOrDefault(go => go.name == name);
 		}
 	}
 
