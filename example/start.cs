@@ -33,7 +33,7 @@ public class start {
 			case "wait1": frames(n[0], false); return true;
 			case "click2": hold(n[0], n[1], 0); return true;
 			case "hold3": hold(n[0], n[1], n[2]); return true;
-			case "back0": Input.back = true; frames(0, false); return true;
+			case "back0": Input.back = true; frames(2 / 30.0f, false); return true;
 			default: return false;
 		}
 	}

@@ -80,7 +80,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random source = new System.Random(1);
+		static System.Random source = new System.Random();
 		public static float Range (float min, float max) { return min + (float)source.NextDouble() * (max - min); }
 		// The upper bound is left out.
 		public static int Range (int min, int max) { return source.Next(min, max); }
