@@ -76,8 +76,4 @@ public class play {
 	}
 
 	public static stageControl control { get { return GameObject.Find("Control").GetComponent<stageControl>(); } }
-
-	public static List<T> live<T> () where T : Component {
-		return Engine.Live<T>().ToList();
-	}
 }

@@ -32,7 +32,7 @@ namespace UnityEngine {
 			foreach (var go in objects.ToList()) Awake(go);
 		}
 
-		public static IEnumerable<T> Live<T> () where T : Component {
+		public static List<T> Live<T> () where T : Component {
 			return objects.SelectMany(go => go.components.OfType<T>()).ToList();
 		}
 
