@@ -38,9 +38,10 @@ public class scenes {
 		control.playerCamera = place(new GameObject("playerCamera") { tag = "MainCamera" }, control.playerCenter, new Vector3(0, 40, -200), new Vector3(350, 0, 0)).AddComponent<Camera>();
 		control.sideCamera = place(new GameObject("sideCamera"), control.player, new Vector3(20.05f, 5, -110), new Vector3(0, 270, 0)).AddComponent<Camera>();
 		control.stageCenter = new GameObject("stageCenter");
-		// The rescue mat under the pigs' lanes, and the field where bombs and items land.
+		// The rescue mat under the pigs' lanes, and the field in front of it, the ground at the
+		// building's foot, where bombs and items land.
 		box(place(new GameObject("mat") { tag = "Mat" }, null, new Vector3(0, -10, -37), Vector3.zero), new Vector3(80, 2, 4));
-		box(place(new GameObject("field") { tag = "Field" }, null, new Vector3(0, -20, -40), Vector3.zero), new Vector3(100, 2, 40));
+		box(place(new GameObject("field") { tag = "Field" }, null, new Vector3(0, -6, -50), Vector3.zero), new Vector3(100, 2, 20));
 
 		// A pig falls only once its script turns gravity on.
 		var pig = prefab<stagePig>("pig", "Pig", "pig1Material", new Vector3(4, 1, 4), true);

@@ -56,14 +56,12 @@ public class stageItem : MonoBehaviour
     public void OnCollisionEnter(Collision collision) {
         if(tag == "Bomb1") {
             if(collision.gameObject.tag == "Field") {
-                // The blast still runs when a bomb or pickup lands on the field.
+                // The blast runs when a bomb or pickup lands on the field; destroyBomb removes it.
                 StartCoroutine("destroyBomb", 1);
-                Destroy(gameObject);
             }
         } else if(tag == "Item1" || tag == "Item2" || tag == "Item3") {
             if(collision.gameObject.tag == "Field") {
                 StartCoroutine("destroyBomb", 1);
-                Destroy(gameObject);
             }
         }
 	}
@@ -121,7 +119,7 @@ public class stageItem : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
 
         Destroy(gameObject);
-        audio.PlayOneShot(seBomb);
+        control.audio.PlayOneShot(seBomb);
     }
 
     /// <summary>
@@ -130,22 +128,22 @@ public class stageItem : MonoBehaviour
     /// </summary>
     public void getItem(int type) {
         Destroy(gameObject);
-        audio.PlayOneShot(seItem);
+        control.audio.PlayOneShot(seItem);
         switch(type) {
             case 1:
                 stageControl.item1Flag = true;
                 Instantiate(item1Particle, transform.position, transform.rotation);
-        		audio.PlayOneShot(seItem1);
+        		control.audio.PlayOneShot(seItem1);
                 break;
             case 2:
                 stageControl.item2Flag = true;
                 Instantiate(item2Particle, transform.position, transform.rotation);
-        		audio.PlayOneShot(seItem2);
+        		control.audio.PlayOneShot(seItem2);
                 break;
             case 3:
                 stageControl.item3Flag = true;
                 Instantiate(item3Particle, transform.position, transform.rotation);
-        		audio.PlayOneShot(seItem3);
+        		control.audio.PlayOneShot(seItem3);
                 break;
         }
     }

@@ -224,7 +224,7 @@ public class stagePig : MonoBehaviour {
 		stageControl.playerResqueCount ++;
 		
 		Destroy (gameObject);
-		// Comes after Destroy in the same frame, so it still runs before the object is removed.
-		audio.PlayOneShot(sePig3);
+		// Played on Control's source, which outlives this pig.
+		control.audio.PlayOneShot(sePig3);
 	}
 }

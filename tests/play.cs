@@ -24,6 +24,7 @@ public class play {
 		Application.quitting = false;
 		Application.openedURLs.Clear();
 		Input.held = false;
+		AudioSource.heard.Clear();
 		scenes.register();
 		Engine.Load("Title");
 		run("wait 0.03");

@@ -40,8 +40,8 @@ namespace UnityEngine {
 			go.SendMessage("Awake", null);
 		}
 
-		// One frame of 1/30 s: Start, physics, Update, coroutines, OnGUI, then destroys and a scene
-		// load that was asked for.
+		// One frame of 1/30 s: Start, physics, Update, coroutines, OnGUI, then destroys, a scene
+		// load that was asked for, and the sounds whose source is left.
 		public static void Frame () {
 			frame++;
 			now += Time.deltaTime;
@@ -59,6 +59,8 @@ namespace UnityEngine {
 			Input.wasHeld = Input.held;
 			Input.back = false;
 			if (nextScene != null) Load(nextScene);
+			AudioSource.heard.AddRange(AudioSource.started.Where(s => objects.Contains(s.source.gameObject)).Select(s => s.clip.name));
+			AudioSource.started.Clear();
 		}
 
 		// OnDestroy runs and the object's coroutines stop.

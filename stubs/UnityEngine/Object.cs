@@ -162,8 +162,11 @@ namespace UnityEngine {
 	public class AudioSource : Component {
 		public AudioClip clip;
 		public bool loop;
+		// The one-shots heard, by name: one whose source is gone at the end of its frame is cut off.
+		public static List<string> heard = new List<string>();
+		internal static List<(AudioSource source, AudioClip clip)> started = new List<(AudioSource, AudioClip)>();
 		public void Play () { }
-		public void PlayOneShot (AudioClip clip) { }
+		public void PlayOneShot (AudioClip clip) { started.Add((this, clip)); }
 	}
 
 	public class Animation : Component {
