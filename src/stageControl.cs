@@ -670,7 +670,7 @@ public class stageControl : MonoBehaviour {
 				if (fadeinoutAlpha > 0) {
 					// The fade drops by 0.1 per second, so starting from 1 the title screen is
 					// dimmed for about 10 seconds.
-					fadeinoutAlpha += -0.1f * Time.deltaTime;
+					if (Event.current.type == EventType.Repaint) fadeinoutAlpha += -0.1f * Time.deltaTime;
 					Color c = GUI.color;
 					c.a = Mathf.Clamp01(fadeinoutAlpha);
 					GUI.color = c;
@@ -730,6 +730,7 @@ public class stageControl : MonoBehaviour {
 				if (GUI.Button(new Rect(230, 520, continueButton.width, continueButton.height), continueButton, labelStyle)) {
 					audio.PlayOneShot(seButton);
 					Application.LoadLevel("Stage");
+					AdMobAndroid.destroyBanner();
 				}
 				// Best score and stars are saved only through the Next button. Stage is increased
 				// before highStage is saved, so highStage holds the stage that has been unlocked.
@@ -757,7 +758,7 @@ public class stageControl : MonoBehaviour {
 				// The fade begins only after the field of view drops below 30, and it rises by 0.1
 				// per second.
 				if (playerCamera.camera.fieldOfView < 30) {
-					fadeinoutAlpha += 0.1f * Time.deltaTime;
+					if (Event.current.type == EventType.Repaint) fadeinoutAlpha += 0.1f * Time.deltaTime;
 						Color c = GUI.color;
 						c.a = Mathf.Clamp01(fadeinoutAlpha);
 						GUI.color = c;
@@ -772,6 +773,7 @@ public class stageControl : MonoBehaviour {
 				if (GUI.Button(new Rect(280, 520, continueButton.width, continueButton.height), continueButton, labelStyle)) {
 					audio.PlayOneShot(seButton);
 					Application.LoadLevel("Stage");
+					AdMobAndroid.destroyBanner();
 				}
 				break;
 		}
@@ -786,6 +788,7 @@ public class stageControl : MonoBehaviour {
 		if (State == 3 && GUI.Button(new Rect(550, 100, continueButton.width, continueButton.height), continueButton, labelStyle)) {
 			audio.PlayOneShot(seBack);
 			Application.LoadLevel("Stage");
+			AdMobAndroid.destroyBanner();
 		}
 
 		// Left-pad and keep the last digits: 7 becomes "07", and 123 becomes "23". Score keeps 5

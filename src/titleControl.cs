@@ -642,9 +642,8 @@ public class titleControl : MonoBehaviour {
 				yield return new WaitForSeconds(1.0f) ;
 	
 				Application.LoadLevel("Stage") ;
-				// This is reset only after LoadLevel has been called. The State 2 branch stays
-				// guarded until the scene switch happens.
-				storyFlag1 = false ;
+				// storyFlag1 is left set, so the State 2 branch stays guarded until the scene switch
+				// happens.
                     
 		}
 			

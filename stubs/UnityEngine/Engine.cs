@@ -143,6 +143,14 @@ namespace UnityEngine {
 		}
 	}
 
+	// OnGUI runs once a frame here, as the repaint.
+	public class Event {
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
+
+	public enum EventType { Repaint }
+
 	// Records what each frame draws, a line a thing, in the 640x960 layout.
 	public static class GUI {
 		public static Matrix4x4 matrix;
