@@ -34,10 +34,8 @@ public class stageItem : MonoBehaviour
     }
 
     public void Update () {
-        var flag = true;
-
         // While time is frozen, items and bombs stop moving and wake again once item3Flag clears.
-        if(stageControl.item3Flag == flag) rigidbody.Sleep();
+        if(stageControl.item3Flag) rigidbody.Sleep();
         else rigidbody.WakeUp();
 
         if(tag == "Bomb1") {

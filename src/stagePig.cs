@@ -67,11 +67,10 @@ public class stagePig : MonoBehaviour {
 	
 	// Update is called once per frame
 	public void Update () {
-		bool flag = true;
 		// Only a falling pig is held: while stageControl.item3Flag is true its rigidbody sleeps
 		// every frame, and it wakes again once the flag clears.
-		if (rigidbody.useGravity == flag) {
-			if (stageControl.item3Flag == flag) {
+		if (rigidbody.useGravity) {
+			if (stageControl.item3Flag) {
 				rigidbody.Sleep ();
 			} else {
 				rigidbody.WakeUp();
