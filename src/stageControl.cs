@@ -236,100 +236,100 @@ public class stageControl : MonoBehaviour {
 
 		switch (Stage) {
 			case 1:
-				lines = mapCSV01.text.Split("\n"[0]);
+				lines = mapCSV01.text.Split('\n');
 				break;
 			case 2:
-				lines = mapCSV02.text.Split("\n"[0]);
+				lines = mapCSV02.text.Split('\n');
 				break;
 			case 3:
-				lines = mapCSV03.text.Split("\n"[0]);
+				lines = mapCSV03.text.Split('\n');
 				break;
 			case 4:
-				lines = mapCSV04.text.Split("\n"[0]);
+				lines = mapCSV04.text.Split('\n');
 				break;
 			case 5:
-				lines = mapCSV05.text.Split("\n"[0]);
+				lines = mapCSV05.text.Split('\n');
 				break;
 			case 6:
-				lines = mapCSV06.text.Split("\n"[0]);
+				lines = mapCSV06.text.Split('\n');
 				break;
 			case 7:
-				lines = mapCSV07.text.Split("\n"[0]);
+				lines = mapCSV07.text.Split('\n');
 				break;
 			case 8:
-				lines = mapCSV08.text.Split("\n"[0]);
+				lines = mapCSV08.text.Split('\n');
 				break;
 			case 9:
-				lines = mapCSV09.text.Split("\n"[0]);
+				lines = mapCSV09.text.Split('\n');
 				break;
 			case 10:
-				lines = mapCSV10.text.Split("\n"[0]);
+				lines = mapCSV10.text.Split('\n');
 				break;
 			case 11:
-				lines = mapCSV11.text.Split("\n"[0]);
+				lines = mapCSV11.text.Split('\n');
 				break;
 			case 12:
-				lines = mapCSV12.text.Split("\n"[0]);
+				lines = mapCSV12.text.Split('\n');
 				break;
 			case 13:
-				lines = mapCSV13.text.Split("\n"[0]);
+				lines = mapCSV13.text.Split('\n');
 				break;
 			case 14:
-				lines = mapCSV14.text.Split("\n"[0]);
+				lines = mapCSV14.text.Split('\n');
 				break;
 			case 15:
-				lines = mapCSV15.text.Split("\n"[0]);
+				lines = mapCSV15.text.Split('\n');
 				break;
 			case 16:
-				lines = mapCSV16.text.Split("\n"[0]);
+				lines = mapCSV16.text.Split('\n');
 				break;
 			case 17:
-				lines = mapCSV17.text.Split("\n"[0]);
+				lines = mapCSV17.text.Split('\n');
 				break;
 			case 18:
-				lines = mapCSV18.text.Split("\n"[0]);
+				lines = mapCSV18.text.Split('\n');
 				break;
 			case 19:
-				lines = mapCSV19.text.Split("\n"[0]);
+				lines = mapCSV19.text.Split('\n');
 				break;
 			case 20:
-				lines = mapCSV20.text.Split("\n"[0]);
+				lines = mapCSV20.text.Split('\n');
 				break;
 			case 21:
-				lines = mapCSV21.text.Split("\n"[0]);
+				lines = mapCSV21.text.Split('\n');
 				break;
 			case 22:
-				lines = mapCSV22.text.Split("\n"[0]);
+				lines = mapCSV22.text.Split('\n');
 				break;
 			case 23:
-				lines = mapCSV23.text.Split("\n"[0]);
+				lines = mapCSV23.text.Split('\n');
 				break;
 			case 24:
-				lines = mapCSV24.text.Split("\n"[0]);
+				lines = mapCSV24.text.Split('\n');
 				break;
 			case 25:
-				lines = mapCSV25.text.Split("\n"[0]);
+				lines = mapCSV25.text.Split('\n');
 				break;
 			case 26:
-				lines = mapCSV26.text.Split("\n"[0]);
+				lines = mapCSV26.text.Split('\n');
 				break;
 			case 27:
-				lines = mapCSV27.text.Split("\n"[0]);
+				lines = mapCSV27.text.Split('\n');
 				break;
 			case 28:
-				lines = mapCSV28.text.Split("\n"[0]);
+				lines = mapCSV28.text.Split('\n');
 				break;
 			case 29:
-				lines = mapCSV29.text.Split("\n"[0]);
+				lines = mapCSV29.text.Split('\n');
 				break;
 			case 30:
-				lines = mapCSV30.text.Split("\n"[0]);
+				lines = mapCSV30.text.Split('\n');
 				break;
 			case 31:
-				lines = mapCSV31.text.Split("\n"[0]);
+				lines = mapCSV31.text.Split('\n');
 				break;
 			case 32:
-				lines = mapCSV32.text.Split("\n"[0]);
+				lines = mapCSV32.text.Split('\n');
 				break;
 		}
 
@@ -338,7 +338,7 @@ public class stageControl : MonoBehaviour {
 		// Rows with one field or fewer, such as a trailing blank line, are ignored.
 		int[,] data = new int[mapCols, lines.Length];
 		for (int row = 4; row < lines.Length; row++) {
-			string[] cols = lines[row].Split(","[0]);
+			string[] cols = lines[row].Split(',');
 			if (cols.Length > 1) {
 				// int.Parse throws on a non-numeric cell, and a row with more fields than mapCols
 				// goes past the first array bound.
