@@ -21,7 +21,7 @@ public class stageFire : MonoBehaviour
         // Fires only grow, shrink or change look while the stage state is 3. At any other state
         // they stay as they are.
         if (stageControl.State == 3) {
-        var collider = GetComponent(typeof (BoxCollider)) as BoxCollider;// TSのasキーワードに対応。"as"をつけて戻り値をBoxColliderクラスの変数にキャストする。
+        var collider = GetComponent<BoxCollider>();
 
             // Scale x picks the band. Above 1.7 shows fire4, (1.35, 1.7] and (1.0, 1.35] show
             // fire3, (0.9, 1.0] shows fire2, and (0, 0.9] shows fire1. Only x is tested, so x and

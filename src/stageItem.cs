@@ -103,7 +103,7 @@ public class stageItem : MonoBehaviour
     }
 
     public IEnumerator destroyBomb(int type) {
-        var collider = GetComponent(typeof (BoxCollider)) as BoxCollider;
+        var collider = GetComponent<BoxCollider>();
 
         switch(type) {
             case 1:

@@ -98,7 +98,7 @@ namespace UnityEngine {
 		public GUIText guiText { get { return gameObject.guiText; } }
 		public Camera camera { get { return gameObject.camera; } }
 		public ParticleEmitter particleEmitter { get { return gameObject.particleEmitter; } }
-		public Component GetComponent (Type type) { return gameObject.GetComponent(type); }
+		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 		internal Component Copy () { return (Component)MemberwiseClone(); }
 	}
 
