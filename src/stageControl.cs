@@ -542,7 +542,7 @@ public class stageControl : MonoBehaviour {
 					if (Input.GetMouseButton(0) || 0 < Input.touchCount && Input.GetTouch(0).phase == TouchPhase.Moved)
 					{
 						Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-						RaycastHit hit = new RaycastHit();
+						RaycastHit hit;
 						if (Physics.Raycast(ray, out hit, 200))
 						{
 							selectedGameObject = hit.collider.gameObject;
@@ -599,10 +599,10 @@ public class stageControl : MonoBehaviour {
 
 				// Stars count pigs that were not rescued: 0 missed gives 3 stars, 1 gives 2, 2
 				// gives 1, and 3 or more give 0.
-				int val = (playerMaxCount - playerResqueCount);
-				if (val == 0) Star = 3;
-				else if (val == 1) Star = 2;
-				else if (val == 2) Star = 1;
+				int missed = playerMaxCount - playerResqueCount;
+				if (missed == 0) Star = 3;
+				else if (missed == 1) Star = 2;
+				else if (missed == 2) Star = 1;
 				else Star = 0;
 				break;
 			case 4: // Next Stage
@@ -809,12 +809,12 @@ public class stageControl : MonoBehaviour {
 		GUI.Label(new Rect(45, 10, 180, 28), remainStr + "-" + resqueStr + "/" + clearStr, labelStyle);
 			
 		GUI.DrawTexture(new Rect(230, 10, scoreIcon.width, scoreIcon.height), scoreIcon);
-		GUI.Label(new Rect(262, 12, 120, 28), "" + scoreStr, labelStyleS);
-		GUI.Label(new Rect(260, 10, 120, 28), "" + scoreStr, labelStyle);
+		GUI.Label(new Rect(262, 12, 120, 28), scoreStr, labelStyleS);
+		GUI.Label(new Rect(260, 10, 120, 28), scoreStr, labelStyle);
 			
 		GUI.DrawTexture(new Rect(385, 10, highscoreIcon.width, highscoreIcon.height), highscoreIcon);
-		GUI.Label(new Rect(422, 12, 120, 28), "" + highScoreStr, labelStyleS);
-		GUI.Label(new Rect(420, 10, 120, 28), "" + highScoreStr, labelStyle);
+		GUI.Label(new Rect(422, 12, 120, 28), highScoreStr, labelStyleS);
+		GUI.Label(new Rect(420, 10, 120, 28), highScoreStr, labelStyle);
 
 		for (int cnt1 = 0; cnt1 < 3; cnt1++) {
 			if (cnt1 < Star) GUI.DrawTexture(new Rect(10 + (cnt1*32), 40, starMIcon.width, starMIcon.height), starMIcon);
