@@ -2,10 +2,10 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Title scene's jobs (T1..T10 of the jobs list), each with the rules it rests on.
+// What the Title scene does, each with the rules it rests on.
 public class titleTests {
 	[Fact]
-	public void T1_title_page () {
+	public void title_page () {
 		var game = new play();
 		Assert.Equal("texture titleImage1 0,0", game.shown[1]);
 		foreach (var button in new[] { "playButton 200,780", "informationButton 550,100", "quitButton 550,10", "twitterButton 10,740", "facebookButton 10,830" })
@@ -14,7 +14,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T2_saved_progress_read_at_start () {
+	public void saved_progress_read_at_start () {
 		var game = new play(("highStage", 3), ("highScore1", 1200), ("highScore3", 34), ("highStar1", 2), ("highStar3", 1));
 		game.run("click 240 820");
 		Assert.True(game.shows("label \"1-3\""));
@@ -26,7 +26,7 @@ public class titleTests {
 	[Theory]
 	[InlineData(0, "1-1", 1)]
 	[InlineData(40, "8-4", 32)]
-	public void T2_highest_stage_is_held_to_1_to_32 (int saved, string last, int buttons) {
+	public void highest_stage_is_held_to_1_to_32 (int saved, string last, int buttons) {
 		var game = new play(("highStage", saved));
 		game.run("click 240 820");
 		Assert.Equal(buttons, game.shown.Count(line => line.StartsWith("button stageButton")));
@@ -34,7 +34,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T3_stage_select_and_back () {
+	public void stage_select_and_back () {
 		var game = new play(("highStage", 2), ("highStar1", 2));
 		game.run("click 240 820");
 		Assert.Equal(new[] { "button stageButton 160,100 80x80", "label \"1-2\" 160,110", "button stageButton 50,100 80x80", "label \"1-1\" 50,110", "texture starSIcon 54,150", "texture starSIcon 81,150", "label \"TOTAL-STAR 2/96\" 2,882" }, game.shown.Skip(5).Take(7));
@@ -43,7 +43,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T3_stage_names_are_block_and_place () {
+	public void stage_names_are_block_and_place () {
 		var game = new play(("highStage", 32), ("highScore9", 123456789));
 		game.run("click 240 820");
 		for (int stage = 1; stage <= 32; stage++) Assert.True(game.shows("label \"" + ((stage + 3) / 4) + "-" + ((stage - 1) % 4 + 1) + "\""));
@@ -51,7 +51,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T4_picking_a_stage_loads_it_and_1_1_plays_the_opening () {
+	public void picking_a_stage_loads_it_and_1_1_plays_the_opening () {
 		var game = new play(("highStage", 7));
 		game.pick("2-3");
 		Assert.Equal(("scene Stage", 7), (game.shown[0], stageControl.Stage));
@@ -62,7 +62,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T5_opening_story () {
+	public void opening_story () {
 		var game = new play();
 		game.pick("1-1");
 		Assert.Single(game.shown, line => line.StartsWith("panel"));
@@ -77,7 +77,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T6_credits_and_back () {
+	public void credits_and_back () {
 		var game = new play();
 		game.run("click 590 140");
 		Assert.True(game.shows("label \"CREDITS\\n\\n\\nGAME DESIGN\\nTARO YAMADA"));
@@ -86,7 +86,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T7_share_opens_the_escaped_address () {
+	public void share_opens_the_escaped_address () {
 		var game = new play();
 		game.run("click 50 780");
 		Assert.Contains("url http://twitter.com/home?status=Falling%20Pigs%20http%3A%2F%2Fstudio.example%2Fgame_hobby.htm%23fallingpigs", game.shown);
@@ -95,7 +95,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T8_quit_and_the_back_key () {
+	public void quit_and_the_back_key () {
 		var game = new play();
 		game.run("click 240 820", "back");
 		Assert.Equal("texture titleImage1 0,0", game.run("click 590 140", "back")[1]);
@@ -105,7 +105,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T9_hidden_unlock_of_every_stage_then_every_star () {
+	public void hidden_unlock_of_every_stage_then_every_star () {
 		var game = new play();
 		game.run("click 240 820");
 		for (int press = 1; press <= 31; press++) game.run("click 600 920");
@@ -119,7 +119,7 @@ public class titleTests {
 	}
 
 	[Fact]
-	public void T10_ending_story_after_8_4 () {
+	public void ending_story_after_8_4 () {
 		var game = new play(("highStage", 32));
 		game.map(1, 1, 1);
 		game.pick("8-4");
